@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class UILoadingScreen : MonoBehaviour
+{
+    private static UILoadingScreen instance;
+
+    private bool loading = false;
+
+    public static UILoadingScreen Get()
+    {
+        return instance;
+    }
+
+    void Awake()
+    {
+        // Only the first instance survives scene loads; later copies are destroyed at once, so Get
+        // returns the first.
+        if (instance)
+        {
+            DestroyImmediate(this.gameObject);
+        }
+        else
+        {
+            DontDestroyOnLoad(this.gameObject);
+            instance = this;
+        }
+    }
+
+    void Update()
+    {
+    }
+
+    public void Close()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void Open()
+    {
+        gameObject.SetActive(true);
+    }
+}
