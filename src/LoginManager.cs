@@ -67,6 +67,15 @@ public class LoginManager : MonoBehaviour {
     {
         SuscribeElvitroEvents();
     }
+
+    // Only the first manager, the one kept between scenes, logs the saved account in again.
+    void Start()
+    {
+        if (instance == this)
+        {
+            AutoLogIn();
+        }
+    }
     #region Facebook Login
 
     // Logging in:

@@ -12,6 +12,6 @@ public class Splash : MonoBehaviour {
 
     // Launch the game
     public void LaunchGame() {
-        SceneManager.LoadScene("MainMenu");
+        SceneManager.LoadScene("main");
     }
 }

@@ -97,7 +97,7 @@ public class UIGame : MonoBehaviour
             UICard uiTrashCard = Instantiate(board.uiCardPrefab).GetComponent<UICard>();
             uiTrashCard.GetComponent<UnityEngine.UI.Button>().interactable = true;
             uiTrashCard.InitializeFromCardModel(c);
-            board.trashDrop.ForceOnDropCard(uiTrashCard);
+            board.trashDrop.ForceOnDropCard(uiTrashCard, true);
             uiTrashCard.ForceEndDrag();
         }
         for (int i = 0; i < g.players.Count; i++)
@@ -219,7 +219,27 @@ public class UIGame : MonoBehaviour
         cars.SaveLastDistanceValue();
         topOptions.SaveLastScoreValue();
 
+        // What the play will take off the table is read before the model changes, so the board can
+        // drop those cards too.
+        Player target = playerIndex >= 0 ? g.players[playerIndex] : null;
+        bool clearsLeftUp = target != null && target.ThisCardClearsLeftUpSlot(uiCard.card) && uiSpot.droppableSpot != Card.DroppableSpot.LEFT_UP;
+        bool clearsMiddleUp = target != null && (target.ThisCardClearsSpeedLimitSlot(uiCard.card) || uiCard.card.specificType == Card.SpecificCardType.SOLUTION_SPEEDLIMIT);
+        Card counteredTrouble = target != null ? target.troubleCardPlayedLastTurnOnMeByEnemy : null;
+
         madeTK = g.PlayCard(uiCard.card, uiSpot.droppableSpot, playerIndex);
+
+        if (clearsLeftUp)
+        {
+            RemoveLeftUpSlotForPlayer(playerIndex);
+        }
+        if (clearsMiddleUp)
+        {
+            RemoveMiddleUpSlotForPlayer(playerIndex);
+        }
+        if (madeTK)
+        {
+            board.RemoveLastUICardFromPlayerPanel(playerIndex, counteredTrouble.specificType);
+        }
 
         if (madeTK)
         {
@@ -334,6 +354,7 @@ public class UIGame : MonoBehaviour
         }
         else
         {
+            playerCards.ChangePlayer(g.currentPlayer);
             ChangePlayer();
             PlayerProfile.Get().SaveCurrentGame(g);
         }
@@ -434,6 +455,8 @@ public class UIGame : MonoBehaviour
     public void ContinueToNextGameIfLongGame()
     {
         Main.Get().currentGame.ContinueToNextGame();
+        // The scene is built again from the model, so the next hand starts on the screen.
+        Main.Get().LaunchGame();
     }
 
     public void DelayedQuitGame()

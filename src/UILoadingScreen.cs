@@ -24,6 +24,8 @@ public class UILoadingScreen : MonoBehaviour
             DontDestroyOnLoad(this.gameObject);
             instance = this;
         }
+        // A scene that wakes a loading screen has loaded: the screen opened for the load closes.
+        instance.Close();
     }
 
     void Update()

@@ -77,7 +77,7 @@ public class UIPlayerPanel : MonoBehaviour
                 UICard uiMoveCard = Instantiate(UIGame.Get().playerCards.uiCardPrefab).GetComponent<UICard>();
                 uiMoveCard.InitializeFromCardModel(c);
                 uiMoveCard.GetComponent<UnityEngine.UI.Button>().interactable = true;
-                this.dropSpots[i].ForceOnDropCard(uiMoveCard);
+                this.dropSpots[i].ForceOnDropCard(uiMoveCard, true);
                 uiMoveCard.ForceEndDrag();
             }
         }                

@@ -34,6 +34,8 @@ public class UIRules : MonoBehaviour
         {
             txt.gameObject.SetActive(false);
         }
+        // Awake only registers the screen; it opens on demand.
+        instance.Close();
     }
 
     public void Open()

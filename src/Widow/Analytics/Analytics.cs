@@ -25,7 +25,7 @@ namespace Widow.Analytics
 
         private Analytics()
         {
-            AnaliticsTypes = new List<AnalyticsType>();
+            AnaliticsTypes = new List<AnalyticsType> { new AnalyticsLog() };
             OnAnalyticsInstanceCreatedInternalEvent();
         }
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Marks the card prefab as draggable; UIBoard removes it from display-only copies
+public class Draggable : MonoBehaviour {
+
+}
