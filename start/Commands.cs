@@ -45,6 +45,8 @@ namespace Host
 
         static UICard HandCard(string number)
         {
+            if (!UIGame.Get())
+                throw new ArgumentException("there is no hand on the screen");
             UICard[] cards = UIGame.Get().playerCards.handPanel.GetComponentsInChildren<UICard>();
             int n = int.Parse(number);
             if (n < 1 || n > cards.Length)

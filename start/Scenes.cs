@@ -398,7 +398,7 @@ namespace Host
                 Transform t = Ui.Go(row, r.tableContainer.transform).transform;
                 Ui.Label("label", t, "RESULTS_ROW_" + i);
                 for (int j = 1; j <= 2; j++)
-                    Ui.Add<Text>("score", Ui.Add<Image>("barra_J" + j, t).transform);
+                    Ui.Add<Text>("p" + j, Ui.Add<Image>("barra_J" + j, t).transform);
             }
             r.iconsContainer = Ui.Go("Icons", r.transform);
             for (int j = 1; j <= 2; j++)

@@ -130,6 +130,7 @@ public class JobTests : IDisposable
     [Fact]
     public void RulesShowOneTextAtATime()
     {
+        Assert.False(Shown("Rules"));
         Run("press rules");
         Assert.True(Shown("Rules"));
         Run("press rule1", "press rule2");
@@ -215,9 +216,26 @@ public class JobTests : IDisposable
     }
 
     [Fact]
+    public void BoardDropsWhatThePlayTakesOffTheTable()
+    {
+        NewGame(vsAI: false);
+        Hand(0, T.SOLUTION_GO, T.TROUBLE_SPEEDLIMIT, T.DISTANCE_25, T.DISTANCE_50, T.DISTANCE_75, T.DISTANCE_100);
+        Hand(1, T.SOLUTION_SPEEDLIMIT, T.TROUBLE_FLATTIRE, T.DISTANCE_25, T.DISTANCE_50, T.DISTANCE_75, T.DISTANCE_100);
+        Run("press accept", "press deck", "drag 1 p1.LEFT_UP");
+        Run("press accept", "press deck", "drag 2 p1.FLATTIRE");
+        Assert.Empty(OnSpot("p1.LEFT_UP"));
+        Assert.Equal(new[] { T.TROUBLE_FLATTIRE }, OnSpot("p1.FLATTIRE"));
+
+        Run("press accept", "press deck", "drag 1 p2.UP_MIDDLE");
+        Run("press accept", "press deck", "drag 1 p2.UP_MIDDLE");
+        Assert.Empty(OnSpot("p2.UP_MIDDLE"));
+    }
+
+    [Fact]
     public void TheComputerPlaysItsTurn()
     {
         NewGame(vsAI: true);
+        Hand(1, T.TROUBLE_STOP, T.DISTANCE_25, T.DISTANCE_50, T.DISTANCE_75, T.DISTANCE_100, T.DISTANCE_200);
         Run("press accept", "press deck", "drag 1 trash");
         Assert.Equal("ROBOT", Text("name"));
         int deck = Game.deck.cards.Count;
@@ -226,6 +244,7 @@ public class JobTests : IDisposable
         Assert.Equal("JUGADOR 1", Text("name"));
         Assert.True(Game.deck.cards.Count < deck || Game.trash.Count == 0);
         Assert.Equal(6, Game.players[1].hand.Count);
+        Assert.Equal(new[] { T.TROUBLE_STOP }, OnSpot("p1.LEFT_UP"));
     }
 
     [Fact]
@@ -273,13 +292,14 @@ public class JobTests : IDisposable
         DriveToTheEnd();
         Assert.True(Shown("Results"));
         Assert.True(Shown("continue"));
-        Assert.Equal("1300", Commands.Find<Text>().First(t => t.name == "score" && t.transform.parent.parent.name == "Resultado").text);
+        Assert.Equal("1300", Commands.Find<Text>().First(t => t.name == "p1" && t.transform.parent.parent.name == "Resultado").text);
 
         Run("press continue");
-        Assert.Equal("GamePerSe", EngineHost.CurrentScene);
+        Assert.False(Shown("Results"));
+        Assert.Equal("JUGADOR 1", Text("name"));
         Assert.Equal(new[] { 1300, 0 }, Game.players.Select(p => p.scoresData.GetScoreAll()));
         Assert.All(Game.players, p => Assert.Equal(0, p.distance));
-        Assert.Equal(6, UIGame.Get().playerCards.cards.Count);
+        Assert.Equal(Game.currentPlayer.hand, UIGame.Get().playerCards.cards.Select(c => c.card));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Host;
 using UnityEngine;
 using Xunit;
 using S = Card.DroppableSpot;
@@ -8,41 +9,16 @@ using T = Card.SpecificCardType;
 // The game's rules model: spots, plays, counters, the end of a hand and of the game, saves.
 public class RulesTests
 {
-	static readonly Dictionary<T, Sprite> sprites = new Dictionary<T, Sprite>();
-
 	static Card Make(T t)
 	{
-		string name = t.ToString();
-		Card c = new Card { specificType = t };
-		if (name.StartsWith("DISTANCE_")) c.value = int.Parse(name.Substring(9));
-		else if (name.StartsWith("TROUBLE_")) c.type = Card.CardType.TROUBLE;
-		else if (name.StartsWith("SOLUTION_")) c.type = Card.CardType.SOLUTION;
-		else c.type = Card.CardType.SAFETY;
-		lock (sprites)
-		{
-			if (!sprites.ContainsKey(t))
-			{
-				sprites[t] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-				sprites[t].name = name;
-			}
-			c.image2 = sprites[t];
-		}
-		return c;
+		return Scenes.MakeCard(t, null);
 	}
 
-	// The classic 106 cards.
+	// The classic 106 cards, as the menu scene holds them.
 	static DeckPrefab MakePrefab()
 	{
 		DeckPrefab prefab = new GameObject().AddComponent<DeckPrefab>();
-		prefab.cards = new List<Card>();
-		var counts = new (T, int)[] {
-			(T.DISTANCE_25, 10), (T.DISTANCE_50, 10), (T.DISTANCE_75, 10), (T.DISTANCE_100, 12), (T.DISTANCE_200, 4),
-			(T.TROUBLE_STOP, 5), (T.TROUBLE_SPEEDLIMIT, 4), (T.TROUBLE_FLATTIRE, 3), (T.TROUBLE_FUEL, 3), (T.TROUBLE_CRASH, 3),
-			(T.SOLUTION_GO, 14), (T.SOLUTION_SPEEDLIMIT, 6), (T.SOLUTION_FLATTIRE, 6), (T.SOLUTION_FUEL, 6), (T.SOLUTION_REPAIR, 6),
-			(T.SAFETY_PRIORITY, 1), (T.SAFETY_FLATTIRE, 1), (T.SAFETY_FUEL, 1), (T.SAFETY_CRASH, 1) };
-		foreach (var (t, n) in counts)
-			for (int i = 0; i < n; i++)
-				prefab.cards.Add(Make(t));
+		Scenes.FillDeck(prefab);
 		return prefab;
 	}
 
