@@ -239,10 +239,6 @@ public class UIGame : MonoBehaviour
         if (madeTK)
         {
             board.RemoveLastUICardFromPlayerPanel(playerIndex, counteredTrouble.specificType);
-        }
-
-        if (madeTK)
-        {
             MadeTK();
             canPlayerPickACard = true;
         }
