@@ -129,6 +129,11 @@ public class UIGame : MonoBehaviour
 
     public void GetCardFromDeck()
     {
+        if (Main.Get().currentGame.currentPlayer.hand.Count >= 7 || !canPlayerPickACard)
+        {
+            return;
+        }
+
         Card c = Main.Get().currentGame.CurrentPlayerPickCardFromDeck();
 
         if (c != null)

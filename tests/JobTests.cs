@@ -171,13 +171,13 @@ public class JobTests : IDisposable
     public void DrawsFromTheDeckAndFromTheTrash()
     {
         NewGame(vsAI: false);
-        Run("press accept", "press trash", "press deck");
+        Run("press accept", "press trash", "press deck", "press deck");
         Assert.Equal(7, Game.players[0].hand.Count);
         Run("drag 1 trash", "press accept", "press deck", "press trash");
         Assert.Equal(7, Game.players[1].hand.Count);
         Assert.Single(Game.trash);
 
-        Run("drag 1 trash", "press accept", "press trash");
+        Run("drag 1 trash", "press accept", "press trash", "press deck");
         Assert.Equal(7, Game.players[0].hand.Count);
         Assert.Single(Game.trash);
         Assert.Single(OnSpot("trash"));
