@@ -56,7 +56,7 @@ public class Language {
 
 	void AddLine(string line){
 		if (!string.IsNullOrEmpty (line)) {
-			string[] array = line.Split ('=');
+			string[] array = line.Split (new char[] { '=' }, 2);
 			if (array.Length > 1) {
 				string key = array [0].Trim ();
 

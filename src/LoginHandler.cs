@@ -11,8 +11,7 @@ public class LoginHandler : MonoBehaviour
 
     public void LogOut()
     {
-        LoginManager.instance.LogOutFB();
-        LoginManager.instance.LogOutZENVOBEX();
+        LoginManager.instance.LogOut();
     }
 
     void OnLoginWithClub(User user, string code)
@@ -59,6 +58,17 @@ public class LoginHandler : MonoBehaviour
             LoginManager.instance.OnZENVOBEXRegisterSuccess += OnZENVOBEXRegisterSuccess;
             LoginManager.instance.OnAutoLogIn += OnAutoLogIn;
             LoginManager.instance.OnLogOut += OnLogOut;
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (LoginManager.instance != null)
+        {
+            LoginManager.instance.OnZENVOBEXLogInSuccess -= OnZENVOBEXLogInSuccess;
+            LoginManager.instance.OnZENVOBEXRegisterSuccess -= OnZENVOBEXRegisterSuccess;
+            LoginManager.instance.OnAutoLogIn -= OnAutoLogIn;
+            LoginManager.instance.OnLogOut -= OnLogOut;
         }
     }
 

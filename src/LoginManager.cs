@@ -68,6 +68,11 @@ public class LoginManager : MonoBehaviour {
         SuscribeElvitroEvents();
     }
 
+    void OnDestroy()
+    {
+        UnSuscribeElvitroEvents();
+    }
+
     // Only the first manager, the one kept between scenes, logs the saved account in again.
     void Start()
     {
@@ -145,6 +150,11 @@ public class LoginManager : MonoBehaviour {
     void FBDataLoginCallBack(IGraphResult result)
     {
         IDictionary dict = Json.Deserialize(result.RawResult) as IDictionary;
+        if (result.Error != null || dict == null)
+        {
+            if (OnFacebookLogInFailed != null) { OnFacebookLogInFailed(); }
+            return;
+        }
         string fbId = dict["id"].ToString();
         string name = dict["name"].ToString();
         string email = "null@no-reply.com"; //si pongo un valor que no es valido, salta la excepcion en el manager y no sigue con el login
@@ -234,7 +244,10 @@ public class LoginManager : MonoBehaviour {
         {
             FB.Mobile.RefreshCurrentAccessToken((result) =>
             {
-
+                if (result.AccessToken == null)
+                {
+                    return;
+                }
                 accessToken = result.AccessToken.TokenString;
                 FB.API("me?fields=id,name,email", HttpMethod.GET, FBDataLoginCallBack);
 

@@ -43,11 +43,11 @@ public class Main : MonoBehaviour {
 
             //Player1
             currentGame.players[0].AddCardsToHand(currentGame.deck.GetRandomCards(6));            
-            if (currentGame.players[0].playedCards != null)  currentGame.players[0].playedCards = new Card[5];
+            if (currentGame.players[0].playedCards == null)  currentGame.players[0].playedCards = new Card[5];
 
             //Player2
             currentGame.players[1].AddCardsToHand(currentGame.deck.GetRandomCards(6));
-            if (currentGame.players[1].playedCards != null)  currentGame.players[1].playedCards = new Card[5];
+            if (currentGame.players[1].playedCards == null)  currentGame.players[1].playedCards = new Card[5];
 
             currentGame.SetCurrentPlayer(currentGame.players[0]);
             currentGame.players[0].troubleCardPlayedLastTurnOnMeByEnemy = null;

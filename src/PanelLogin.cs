@@ -313,6 +313,7 @@ public class PanelLogin:PanelBase {
     private void OnZENVOBEXRegisterSuccess(User user, string code) {
         OpenErrorPanel(Singleton<LocalizationManager>.Instance.GetLocalizedValue("last_register_step_title"), Singleton<LocalizationManager>.Instance.GetLocalizedValue("last_register_step_text"));
         SetLoggedUser(user, user.hasActiveSubscription);
+        this.gameObject.SetActive(true);
     }
 
     private void OnZENVOBEXLogInFailed(string error) {

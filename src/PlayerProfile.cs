@@ -37,7 +37,7 @@ public class PlayerProfile : MonoBehaviour {
     public bool GetBool(string id) {
         bool result = false;
         if (PlayerPrefs.HasKey(id)) {
-            result = PlayerPrefs.GetInt(id) == 0;
+            result = PlayerPrefs.GetInt(id) == 1;
         }
         else {
             PlayerPrefs.SetInt(id, 1);

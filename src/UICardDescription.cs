@@ -100,20 +100,17 @@ public class UICardDescription : MonoBehaviour
         {
             // set the counter list label
             cardCounter.text = Language.GetLang(item.counter.Trim());
+            // clear the list of mini cards
+            foreach (Transform t in solutionsGO.transform)
+            {
+                // Destroy is deferred to the end of the frame, so the children being
+                // iterated stay under the transform until the loop ends.
+                Destroy(t.gameObject);
+            }
 			if (cardData.counters != null)
 			{
-                // Old mini cards are cleared only when the card has at least one counter. With
-                // null or zero counters the existing children are left in place.
                 if (cardData.counters.Count > 0)
                 {
-                    // clear the list of mini cards
-                    foreach (Transform t in solutionsGO.transform)
-                    {
-                        // Destroy is deferred to the end of the frame, so the children being
-                        // iterated stay under the transform until the loop ends.
-                        Destroy(t.gameObject);
-                    }
-
                     // set all the cards
                     for (int i = 0; i < cardData.counters.Count; i++)
                     {

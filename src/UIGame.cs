@@ -301,6 +301,11 @@ public class UIGame : MonoBehaviour
         {
             // After a TK the two extra cards were already drawn in MadeTK, so the player just
             // keeps playing from a larger hand.
+            if (madeTK && Main.Get().currentGame.currentPlayer.isIA)
+            {
+                Invoke("IAPlayCard", DebugUtils.Get().AiPlayAlong ? 0.1f : 1f);
+                BlockInput(true);
+            }
             madeTK = false;
             if (canPickCardAgain)
             {

@@ -22,6 +22,7 @@ public class UIRules : MonoBehaviour
         if (instance)
         {
             DestroyImmediate(this.gameObject);
+            return;
         }
         else
         {
@@ -50,18 +51,19 @@ public class UIRules : MonoBehaviour
 
     public void OnClickShow(Text _text)
     {
+        bool show = !_text.gameObject.activeInHierarchy;
         foreach (Text txt in texts)
         {
             txt.gameObject.SetActive(false);
         }
 
-        _text.gameObject.SetActive(!_text.gameObject.activeInHierarchy);
+        _text.gameObject.SetActive(show);
         if (_text.gameObject.activeInHierarchy)
         {
             // Sized to its preferred height so the whole entry shows.
             _text.rectTransform.sizeDelta = new Vector2(_text.rectTransform.sizeDelta.x, _text.preferredHeight);
         }
-        contentRT.anchoredPosition = new Vector3(contentRT.position.x, 0);
+        contentRT.anchoredPosition = new Vector3(contentRT.anchoredPosition.x, 0);
         // A zero delay still defers the resize to a later frame, once layout has updated; it adds
         // 50 units of padding. Invoked by name, so renaming DelayedResize breaks this.
         Invoke("DelayedResize", 0f);
@@ -81,7 +83,7 @@ public class UIRules : MonoBehaviour
     public  void HideLongText(Text _text)
     {
         _text.gameObject.SetActive(false);
-        contentRT.anchoredPosition = new Vector3(contentRT.position.x, 0);
+        contentRT.anchoredPosition = new Vector3(contentRT.anchoredPosition.x, 0);
     }
 
 }

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Widow.Ads;
 using Widow.Analytics;
@@ -56,10 +57,19 @@ public class AdsTests
 
         VideoFrequencyCap timeOrRequests = new VideoFrequencyCap("o", Json("{'sessionReset':false,'mode':3,'seconds':100,'requests':3}"));
         Assert.False(timeOrRequests.IsAvailable());
-        PlayedTime(100);
+        PlayedTime(160);
         Assert.True(timeOrRequests.IsAvailable());
         Assert.Equal(new[] { false, false, true },
             new[] { timeOrRequests.IsAvailable(), timeOrRequests.IsAvailable(), timeOrRequests.IsAvailable() });
+
+        // Time alone, kept or reset each session: the gap counts from the cap's start, then from the last pass.
+        VideoFrequencyCap[] byTime = { new VideoFrequencyCap("t", Json("{'sessionReset':false,'mode':0,'seconds':60,'requests':0}")),
+            new VideoFrequencyCap("s", Json("{'sessionReset':true,'mode':0,'seconds':60,'requests':0}")) };
+        PlayedTime(200);
+        Assert.All(byTime, cap => Assert.False(cap.IsAvailable()));
+        PlayedTime(220);
+        Assert.All(byTime, cap => Assert.True(cap.IsAvailable()));
+        Assert.All(byTime, cap => Assert.False(cap.IsAvailable()));
     }
 
     [Fact]
@@ -94,7 +104,13 @@ public class AdsTests
     [Fact]
     public void AnalyticsEventReachesTheLogProvider()
     {
+        // A subscriber to the creation event may send an event itself.
+        typeof(Analytics).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Analytics.OnAnalyticsInstanceCreatedAction launch = () => Analytics.AppLaunch();
+        Analytics.onAnalyticsInstanceCreated += launch;
         Analytics.LevelStarted(new AnalyticsBuilder().Add(DataType.Level, 3).Add(DataType.GameMode, "fast"));
+        Analytics.onAnalyticsInstanceCreated -= launch;
         Assert.Contains(EngineHost.Log, line => line.Contains("Analytics - LevelStarted: Level=3, GameMode=fast"));
+        Assert.Contains(EngineHost.Log, line => line.Contains("Analytics - AppLaunch"));
     }
 }

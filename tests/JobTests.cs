@@ -133,12 +133,18 @@ public class JobTests : IDisposable
         Assert.False(Shown("Rules"));
         Run("press rules");
         Assert.True(Shown("Rules"));
+        RectTransform content = UIRules.Get().contentRT;
+        UIRules.Get().transform.position = new Vector3(400, 300, 0);
+        content.anchoredPosition = new Vector2(0, 250);
         Run("press rule1", "press rule2");
         Assert.False(Shown("rule1.text"));
+        Assert.Equal(new Vector2(0, 0), content.anchoredPosition);
         Assert.StartsWith("Las seguridades", Language.GetLang("RULE_4_TEXT"));
         Assert.Equal(Language.GetLang("RULE_2_TEXT"), Text("rule2.text"));
+        content.anchoredPosition = new Vector2(0, 250);
         Run("press rule2.hide");
         Assert.False(Shown("rule2.text"));
+        Assert.Equal(new Vector2(0, 0), content.anchoredPosition);
         Run("press rules.close");
         Assert.False(Shown("Rules"));
     }
@@ -245,6 +251,13 @@ public class JobTests : IDisposable
         Assert.True(Game.deck.cards.Count < deck || Game.trash.Count == 0);
         Assert.Equal(6, Game.players[1].hand.Count);
         Assert.Equal(new[] { T.TROUBLE_STOP }, OnSpot("p1.LEFT_UP"));
+
+        // A counter by the computer: it plays on from its larger hand and ends its turn.
+        Hand(0, T.TROUBLE_FLATTIRE, T.DISTANCE_25, T.DISTANCE_50, T.DISTANCE_75, T.DISTANCE_100, T.DISTANCE_200);
+        Hand(1, T.SAFETY_FLATTIRE, T.DISTANCE_25, T.DISTANCE_50, T.DISTANCE_75, T.DISTANCE_100, T.DISTANCE_200, T.DISTANCE_25);
+        Run("press deck", "drag 1 p2.FLATTIRE", "press accept");
+        Assert.Equal(new[] { T.SAFETY_FLATTIRE }, OnSpot("p2.FLATTIRE"));
+        Assert.Equal(0, Game.currentPlayerIndex);
     }
 
     [Fact]
@@ -324,6 +337,8 @@ public class JobTests : IDisposable
         Restart();
         Assert.False(SoundManager.Get().soundOn);
         Assert.False(SoundManager.Get().musicOn);
+        Assert.False(PlayerProfile.Get().GetBool("seen"));
+        Assert.True(PlayerProfile.Get().GetBool("seen"));
     }
 
     [Fact]
@@ -341,6 +356,8 @@ public class JobTests : IDisposable
         Run("press account", "press login.register", "type register.email ana@example.com", "type register.password uno", "type register.repeat dos", "press register.send");
         Assert.True(Shown("register.wrong"));
         Run("type register.repeat uno", "press register.send");
+        Assert.Equal(Language.GetLang("last_register_step_text"), Text("error.message"));
+        Assert.True(Shown("error.message"));
         Assert.Equal("ana", Text("player"));
         Assert.True(Shown("session"));
 
@@ -371,6 +388,7 @@ public class JobTests : IDisposable
         Assert.True(Shown("vip"));
         Run("press forget");
         Assert.False(PlayerPrefs.HasKey(LoginManager.USERDATAPREF_KEY));
+        Assert.Equal("false", PlayerPrefs.GetString("PremiumUser"));
     }
 
     [Fact]

@@ -36,7 +36,7 @@ namespace Widow.Ads
 			requests = this.json[REQUESTS].ToInt();
 			if (sessionReset)
 			{
-				lastTimeShow = PlayerPrefs.GetFloat(Ads.TOTAL_PLAYED_TIME + this.placementId);
+				lastTimeShow = PlayerPrefs.GetFloat(Ads.TOTAL_PLAYED_TIME);
 				actualRequests = 0;
 			} else
 			{
@@ -44,7 +44,7 @@ namespace Widow.Ads
 				// survives restarts.
 				if (!PlayerPrefs.HasKey(LAST_TIME_SHOW_PREFS_KEY + this.placementId) && !PlayerPrefs.HasKey(ACTUAL_REQUESTS_PREFS_KEY + this.placementId))
 				{
-					PlayerPrefs.SetFloat(LAST_TIME_SHOW_PREFS_KEY + this.placementId, PlayerPrefs.GetFloat(Ads.TOTAL_PLAYED_TIME + this.placementId));
+					PlayerPrefs.SetFloat(LAST_TIME_SHOW_PREFS_KEY + this.placementId, PlayerPrefs.GetFloat(Ads.TOTAL_PLAYED_TIME));
 					PlayerPrefs.SetInt(ACTUAL_REQUESTS_PREFS_KEY + this.placementId, 0);
 				}
 			}
@@ -103,14 +103,14 @@ namespace Widow.Ads
 					{
 						if (PlayerPrefs.GetFloat(Ads.TOTAL_PLAYED_TIME) >= PlayerPrefs.GetFloat(LAST_TIME_SHOW_PREFS_KEY + placementId) + GetSeconds())
 						{
-							PlayerPrefs.SetFloat(LAST_TIME_SHOW_PREFS_KEY + placementId, PlayerPrefs.GetFloat(Ads.TOTAL_PLAYED_TIME + placementId));
+							PlayerPrefs.SetFloat(LAST_TIME_SHOW_PREFS_KEY + placementId, PlayerPrefs.GetFloat(Ads.TOTAL_PLAYED_TIME));
 							return true;
 						}
 					} else
 					{
 						if (PlayerPrefs.GetFloat(Ads.TOTAL_PLAYED_TIME) >= lastTimeShow + GetSeconds())
 						{
-							lastTimeShow = PlayerPrefs.GetFloat(Ads.TOTAL_PLAYED_TIME + placementId);
+							lastTimeShow = PlayerPrefs.GetFloat(Ads.TOTAL_PLAYED_TIME);
 							return true;
 						}
 					}

@@ -18,13 +18,14 @@ namespace Widow.Analytics
         private static Analytics instance;
         public delegate void OnAnalyticsInstanceCreatedAction();
         /// <summary>
-        /// Raised once, from inside the constructor, before instance is assigned. Subscribe before
+        /// Raised once, from inside the constructor, after instance is assigned. Subscribe before
         /// the first Init() or Get() call, or the event is missed.
         /// </summary>
         public static event OnAnalyticsInstanceCreatedAction onAnalyticsInstanceCreated;
 
         private Analytics()
         {
+            instance = this;
             AnaliticsTypes = new List<AnalyticsType> { new AnalyticsLog() };
             OnAnalyticsInstanceCreatedInternalEvent();
         }
